@@ -49,7 +49,8 @@ namespace MODI
         {
             // Tesseract's language packs are named by the three-letter ISO code (eng, jpn, deu).
             string lang = language == MiLANGUAGES.miLANG_ENGLISH ? "eng" : CultureInfo.CurrentUICulture.ThreeLetterISOLanguageName;
-            string text = auto_rotate ? Tesseract( file_name, "stdout", "-l", lang, "--psm", "1" ) : Tesseract( file_name, "stdout", "-l", lang );
+            // Page segmentation 1 adds orientation detection to the default, 3.
+            string text = Tesseract( file_name, "stdout", "-l", lang, "--psm", auto_rotate ? "1" : "3" );
             // Tesseract separates pages with a form feed.
             foreach( string page in text.TrimEnd('\f').Split('\f') )
             {
