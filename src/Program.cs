@@ -9,7 +9,7 @@ namespace butterfly_OCR_wrapper
         static int Main(string[] args)
         {
             // 引数の取得
-            int compile_error;
+            int ocr_error;
             int convert_success_count = 0;
             // Exactly one argument, the image file path, is accepted.
             if( args.Length != 1 ){
@@ -36,34 +36,34 @@ namespace butterfly_OCR_wrapper
                 }
                 
                 // システム既定言語でのOCRの実行
-                compile_error = 0;
+                ocr_error = 0;
                 try
                 {
                     doc.OCR(MODI.MiLANGUAGES.miLANG_SYSTEMDEFAULT , true , false );
                 }
                 catch (Exception )
                 {
-                  compile_error = 1;
+                  ocr_error = 1;
                 }
                 // 失敗したが、2回目はうまくいくときがあったので、、、
-                if ( compile_error == 1 ){
+                if ( ocr_error == 1 ){
                     // A failed first attempt is retried once after reopening the file; the third
                     // OCR argument is true only on this retry.
                     try
                     {
-                        compile_error = 0;
+                        ocr_error = 0;
                         doc.Create(name);
                         doc.OCR(MODI.MiLANGUAGES.miLANG_SYSTEMDEFAULT , true , true );
                     }
                     catch (Exception )
                     {
-                        compile_error = 1;
+                        ocr_error = 1;
                     }
                 }
                 
                 
                 // OCR文章領域の取得と出力
-                if( compile_error == 0 ){
+                if( ocr_error == 0 ){
                     // Each language pass that succeeds adds one, so the count ends up between 0
                     // and 2.
                     convert_success_count ++;
@@ -79,7 +79,7 @@ namespace butterfly_OCR_wrapper
                 }
                 
                 // 英語OCRの実行
-                compile_error = 0;
+                ocr_error = 0;
                 try
                 {
                     // The file is reopened before the English pass so it starts from the freshly
@@ -90,22 +90,22 @@ namespace butterfly_OCR_wrapper
                 }
                 catch (Exception )
                 {
-                  compile_error = 1;
+                  ocr_error = 1;
                 }
-                if ( compile_error == 1 ){
+                if ( ocr_error == 1 ){
                     try
                     {
-                        compile_error = 0;
+                        ocr_error = 0;
                         doc.Create(name);
                         doc.OCR(MODI.MiLANGUAGES.miLANG_ENGLISH , true , true );
                     }
                     catch (Exception )
                     {
-                        compile_error = 1;
+                        ocr_error = 1;
                     }
                 }
                 // OCR文章領域の取得と出力
-                if( compile_error == 0 ){
+                if( ocr_error == 0 ){
                     convert_success_count ++;
                     for(int img_ix = 0; img_ix < doc.Images.Count; img_ix++ )
                     {
