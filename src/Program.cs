@@ -73,8 +73,7 @@ namespace butterfly_OCR_wrapper
                     for(int img_ix = 0; img_ix < doc.Images.Count; img_ix++ )
                     {
                         MODI.Image modi_img = (MODI.Image)doc.Images[img_ix];
-                        MODI.Layout modi_layout = modi_img.Layout;
-                        Console.WriteLine( modi_layout.Text );
+                        Console.WriteLine( modi_img.Layout.Text );
                     }
                 }
                 
@@ -110,8 +109,7 @@ namespace butterfly_OCR_wrapper
                     for(int img_ix = 0; img_ix < doc.Images.Count; img_ix++ )
                     {
                         MODI.Image modi_img = (MODI.Image)doc.Images[img_ix];
-                        MODI.Layout modi_layout = modi_img.Layout;
-                        Console.WriteLine( modi_layout.Text );
+                        Console.WriteLine( modi_img.Layout.Text );
                     }
                 }
             }
